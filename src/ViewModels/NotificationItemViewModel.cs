@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using WpfBrabevel.Services;
-using WpfBrabevel.Services.ApiService;
+using static WpfBrabevel.Services.ApiService;
 
 namespace WpfBrabevel.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using WpfBrabevel.Helpers;
 using WpfBrabevel.ViewModels;
 
 namespace WpfBrabevel.Views
