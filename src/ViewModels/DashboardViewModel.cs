@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using System.Windows;
 using WpfBrabevel.Services;
 
 namespace WpfBrabevel.ViewModels
@@ -75,12 +76,12 @@ namespace WpfBrabevel.ViewModels
             CommandesEnvoyees = new ObservableCollection<DashboardModel>();
 
 
-             // Fire-and-forget. The load catches its own errors, so nothing reaches the caller.
+             // Fire-and-forget. The load catches and shows its own errors, so nothing reaches the caller.
              _ = ChargerDashboardAsync();
         }
         private async Task ChargerDashboardAsync()
         {
-            // Any error is swallowed with no message. Whatever was already set is kept, at worst
+            // Any error is shown in a message. Whatever was already set is kept, at worst
             // zero counts and an empty list.
             try
             {
@@ -97,7 +98,7 @@ namespace WpfBrabevel.ViewModels
                 // on remplit la liste avec les livraisons récentes
                 CommandesEnvoyees.Clear();
                 // If this list is null, the loop throws after the counts are set. The catch below
-                // then keeps those counts with an empty list.
+                // then shows the error and keeps those counts with an empty list.
                 foreach (var l in dash.LivraisonsRecentes)
                 {
                     CommandesEnvoyees.Add(new DashboardModel
@@ -119,8 +120,9 @@ namespace WpfBrabevel.ViewModels
 
                 OnPropertyChanged(nameof(CommandesEnvoyees));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Erreur : " + ex.Message, "Erreur");
             }
         }
 

@@ -15,6 +15,8 @@ internal class NotificationsViewModel : INotifyPropertyChanged
 {
     private readonly ApiService _api;
     private readonly int _vendeurId;
+    // Raised by each order fetch; a fetch overtaken by a later client change adds nothing.
+    private int _appelCommandes;
 
     public NotificationsViewModel(int vendeurId)
     {
@@ -29,7 +31,7 @@ internal class NotificationsViewModel : INotifyPropertyChanged
         ReinitialismerCommand = new RelayCommand(_ => Reinitialiser());
 
         // Started without awaiting because a constructor cannot await; clients load before
-        // history, and a failed load leaves that list empty.
+        // history, and a failed load leaves that list empty and shows the error.
         _ = ChargerDonneesAsync();
     }
 
@@ -136,11 +138,12 @@ internal class NotificationsViewModel : INotifyPropertyChanged
             ListeClients.Clear();
             foreach (var c in clients) ListeClients.Add(c);
         }
-        catch (Exception) { }
+        catch (Exception ex) { MessageBox.Show($"Erreur : {ex.Message}", "Erreur", MessageBoxButton.OK, MessageBoxImage.Error); }
     }
 
     private async Task ChargerCommandesClientAsync(int? clientId)
     {
+        int appel = ++_appelCommandes;
         ListeCommandes.Clear();
         // Cleared before the fetch so an order from the previous client cannot stay selected while
         // the new list loads.
@@ -150,9 +153,10 @@ internal class NotificationsViewModel : INotifyPropertyChanged
         try
         {
             var commandes = await _api.GetCommandesClientAsync(clientId.Value, _vendeurId);
+            if (appel != _appelCommandes) return;
             foreach (var c in commandes) ListeCommandes.Add(c);
         }
-        catch (Exception) { }
+        catch (Exception ex) { MessageBox.Show($"Erreur : {ex.Message}", "Erreur", MessageBoxButton.OK, MessageBoxImage.Error); }
     }
 
     private async Task ChargerHistoriqueAsync()
@@ -164,7 +168,7 @@ internal class NotificationsViewModel : INotifyPropertyChanged
             foreach (var n in historique)
                 NotificationsEnvoyees.Add(new NotificationItemViewModel(n));
         }
-        catch (Exception) { }
+        catch (Exception ex) { MessageBox.Show($"Erreur : {ex.Message}", "Erreur", MessageBoxButton.OK, MessageBoxImage.Error); }
     }
 
     private async Task EnvoyerNotificationAsync()

@@ -23,7 +23,7 @@ public class StockViewModel : INotifyPropertyChanged
         _api = new ApiService();
         _vendeurId = vendeurId;
         Produits = new ObservableCollection<ProduitStockModel>();
-        // Not awaited; a failed load leaves the list empty.
+        // Not awaited; a failed load leaves the list empty and shows the error.
         _ = LoadProduitsAsync();
     }
 
@@ -51,7 +51,7 @@ public class StockViewModel : INotifyPropertyChanged
                 });
             }
         }
-        catch (Exception) { }
+        catch (Exception ex) { MessageBox.Show($"Erreur : {ex.Message}", "Erreur", MessageBoxButton.OK, MessageBoxImage.Error); }
     }
 
     public async Task ModifierStockAsync(ProduitStockModel produit)
