@@ -28,7 +28,7 @@ internal class NotificationsViewModel : INotifyPropertyChanged
             _ => FormulaireValide());
 
         // No can-execute predicate, so resetting the form is always allowed.
-        ReinitialismerCommand = new RelayCommand(_ => Reinitialiser());
+        ReinitialiserCommand = new RelayCommand(_ => Reinitialiser());
 
         // Started without awaiting because a constructor cannot await; clients load before
         // history, and a failed load leaves that list empty and shows the error.
@@ -120,7 +120,7 @@ internal class NotificationsViewModel : INotifyPropertyChanged
 
     // ── Commandes ─────────────────────────────────────────────
     public ICommand EnvoyerNotificationCommand { get; }
-    public ICommand ReinitialismerCommand { get; }
+    public ICommand ReinitialiserCommand { get; }
 
     // ── Data loaders ──────────────────────────────────────────
 
