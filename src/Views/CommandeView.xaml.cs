@@ -76,26 +76,26 @@ namespace WpfBrabevel.Views
             if (ContentArea.Content is CommandeLivreeView)
             {
                 BoutonLivré.Background = gradient;
-                MateriaLivré.Foreground = Brushes.White;
+                MaterialLivré.Foreground = Brushes.White;
 
                 BoutonCommande.Background = Brushes.White;
                 MaterialCommande.Foreground = couleurTexte;
 
                 BoutonLivraison.Background = Brushes.White;
-                MateriaLivraison.Foreground = couleurTexte;
+                MaterialLivraison.Foreground = couleurTexte;
                 return;
 
             }
             else if(ContentArea.Content is CommandeEnLivraisonView)
             {
                 BoutonLivraison.Background = gradient;
-                MateriaLivraison.Foreground = Brushes.White;
+                MaterialLivraison.Foreground = Brushes.White;
 
                 BoutonCommande.Background = Brushes.White;
                 MaterialCommande.Foreground = couleurTexte;
 
                 BoutonLivré.Background = Brushes.White;
-                MateriaLivré.Foreground = couleurTexte;
+                MaterialLivré.Foreground = couleurTexte;
                 return;
             }
             else
@@ -104,10 +104,10 @@ namespace WpfBrabevel.Views
                 MaterialCommande.Foreground = Brushes.White;
 
                 BoutonLivraison.Background = Brushes.White;
-                MateriaLivraison.Foreground = couleurTexte;
+                MaterialLivraison.Foreground = couleurTexte;
 
                 BoutonLivré.Background = Brushes.White;
-                MateriaLivré.Foreground = couleurTexte;
+                MaterialLivré.Foreground = couleurTexte;
             }
         }
     }
