@@ -38,7 +38,7 @@ namespace WpfBrabevel.Views
         {
             string email = InputMail.Text.Trim();
             // The email is trimmed but the password is sent exactly as typed.
-            string password = Input2.Password;
+            string password = InputMdP.Password;
 
             if (string.IsNullOrWhiteSpace(email) || string.IsNullOrWhiteSpace(password))
             {
@@ -94,7 +94,7 @@ namespace WpfBrabevel.Views
         }
 
 
-        private void BouttonSecret_Click(object sender, RoutedEventArgs e)
+        private void BoutonInscription_Click(object sender, RoutedEventArgs e)
         {
             string url = "https://vendeurs.example/Projet-Web/frontend/inscription_vendeur.html";
             // UseShellExecute is required on .NET for a URL to open in the default browser rather
