@@ -16,7 +16,6 @@ namespace WpfBrabevel.Views
         {
             InitializeComponent();
             // Initialize with current values for modification
-            string raisonTb = RaisonTextBox.Text.Trim();
             TempProduit = new ProduitStockModel
             {
                 IdProduit = produit.IdProduit,
@@ -25,7 +24,7 @@ namespace WpfBrabevel.Views
                 Prix = produit.Prix,
                 QuantiteInitiale = produit.Quantite,
                 TempQuantite = produit.Quantite,
-                Raison = raisonTb,
+                Raison = RaisonTextBox.Text.Trim(),
                 Image = produit.Image
             };
             DataContext = TempProduit;
